@@ -1,0 +1,10 @@
+namespace RaldaNo.TelreVio
+{
+    public interface INodeObject
+    {
+        string ObjId { get; }
+
+        IMapObject NodeObject { get; }
+
+    }
+}

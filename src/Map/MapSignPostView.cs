@@ -47,6 +47,7 @@ namespace RaldaNo.TelreVio
 
         static MapSignPostView()
         {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(MapPinView).TypeHandle);
             MapDefaultResources<MapSignPostView>.UseDefaultImage();
             MapDefaultResources<MapSignPostView>.SetDefaultStyle(
                 () => new MapObjectStyle());

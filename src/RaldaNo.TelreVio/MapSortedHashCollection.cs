@@ -49,14 +49,14 @@ namespace RaldaNo.TelreVio
                 case MapSortTypeEnum.Ascending:
                     for (var i = 0; i < Count; i++)
                     {
-                        if (this[i].CompareTo(mapObject) < 0)
+                        if (this[i].CompareTo(mapObject) > 0)
                             return Insert(i, mapObject);
                     }
                     break;
                 case MapSortTypeEnum.Descending:
                     for (var i = 0; i < Count; i++)
                     {
-                        if (this[i].CompareTo(mapObject) > 0)
+                        if (this[i].CompareTo(mapObject) < 0)
                             return Insert(i, mapObject);
                     }
                     break;

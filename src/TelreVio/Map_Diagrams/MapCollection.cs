@@ -390,7 +390,7 @@ namespace RaldaNo.TelreVio
             ObjId = name;
         }
 
-        public MapGeofenceCollection() : base(null, null, MapPriorityEnum.Low)
+        public MapGeofenceCollection() : base((string)null, null, MapPriorityEnum.Low)
         {
             InitDefault();
         }
@@ -588,7 +588,7 @@ namespace RaldaNo.TelreVio
 
         public MapGeofenceView GetMapGeofenceView()
         {
-            MapGeofenceView result = new MapGeofenceView(null, null, MapPriorityEnum.Low);
+            MapGeofenceView result = new MapGeofenceView((string)null, null, MapPriorityEnum.Low);
             result.Init(Items);
             return result;
         }

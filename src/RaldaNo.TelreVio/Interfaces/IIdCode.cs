@@ -1,0 +1,10 @@
+namespace RaldaNo.TelreVio
+{
+    public interface IIdCode
+    {
+        long? Id { get; }
+
+        string Code { get; }
+
+    }
+}

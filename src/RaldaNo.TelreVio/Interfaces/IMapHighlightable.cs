@@ -1,0 +1,8 @@
+namespace RaldaNo.TelreVio
+{
+    public interface IMapHighlightable
+    {
+        bool IsHighlighted { get; set; }
+
+    }
+}

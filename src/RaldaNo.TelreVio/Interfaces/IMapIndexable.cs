@@ -1,0 +1,8 @@
+namespace RaldaNo.TelreVio
+{
+    public interface IMapIndexable<T>
+    {
+        T ObjId { get; }
+
+    }
+}

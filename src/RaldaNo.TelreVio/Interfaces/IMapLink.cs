@@ -1,0 +1,10 @@
+namespace RaldaNo.TelreVio
+{
+    public interface IMapLink
+    {
+        IMapLocation Start { get; }
+
+        IMapLocation Finish { get; }
+
+    }
+}

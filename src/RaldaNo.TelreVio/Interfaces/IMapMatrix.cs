@@ -1,0 +1,6 @@
+namespace RaldaNo.TelreVio
+{
+    public interface IMapMatrix
+    {
+    }
+}

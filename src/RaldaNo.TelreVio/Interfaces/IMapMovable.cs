@@ -1,0 +1,8 @@
+namespace RaldaNo.TelreVio
+{
+    public interface IMapMovable
+    {
+        bool AllowToMove { get; }
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace RaldaNo.TelreVio
+{
+    public interface IMapSelectable
+    {
+        bool IsSelectable { get; set; }
+
+    }
+}

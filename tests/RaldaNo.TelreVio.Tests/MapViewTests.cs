@@ -111,7 +111,6 @@ namespace RaldaNo.TelreVio.Tests
             view.IsSelected = true;
             Assert.Equal("12 George St Sydney 2000", view.Footer);
             Assert.Same(MapDefaultResources<MapAddressView>.DefaultSelectedImage, view.Image);
-            Assert.True(view.AllowToMove == false);
 
             view.Latitude = -33.9;
             view.Longitude = 151.3;

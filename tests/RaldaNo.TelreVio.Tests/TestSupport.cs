@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using RaldaNo.TelreVio;
 
 // The library keeps its default images and styles in static caches: the tests run one at a time.
@@ -35,6 +36,12 @@ namespace RaldaNo.TelreVio.Tests
         public static MapView View(string objId, double latitude, double longitude)
         {
             return new MapView(objId, latitude, longitude, "", "", "", "");
+        }
+
+        /// <summary>The ObjIds in order: xunit takes map objects as equal, since their CompareTo answers 0</summary>
+        public static string Ids(IEnumerable<IMapObject> objects)
+        {
+            return string.Join(" ", objects.Select(mapObject => mapObject.ObjId));
         }
 
         /// <summary>The square from (-33, 151) to (-34, 152), clockwise from its north-west corner</summary>

@@ -257,7 +257,7 @@ namespace RaldaNo.TelreVio
         /// <summary>Adds an item, or replaces the one with its ObjId</summary>
         public virtual bool AddOrReplace(T item)
         {
-            return item != null && (ReplaceById(item) || Add(item));
+            return item != null && (ReplaceById(item) || Insert(Count, item));
         }
 
         /// <summary>Inserts an item whose ObjId is not held yet; the index may equal Count</summary>

@@ -1,0 +1,185 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using RaldaNo.TelreVio.Example;
+using RaldaNo.TelreVio.Tools;
+using RaldaNo.TravelMatrix;
+using Xunit;
+
+namespace RaldaNo.TelreVio.Tests
+{
+    public class GeofenceTests
+    {
+        private static MapGeofenceView Fence(string name, IEnumerable<IMapLocation> vertices)
+        {
+            var fence = new MapGeofenceView(name);
+            fence.Init(vertices);
+            return fence;
+        }
+
+        [Fact]
+        public void MapGeofenceView_HoldsItsPolygon_AndAnswersWhatIsInside()
+        {
+            var fence = Fence("square fence", TestData.Square());
+            Assert.Equal(new[] { 4, 4 }, new[] { fence.VertexCount, fence.Count });
+            Assert.IsType<MapGeofencePointView>(fence[0]);
+            Assert.Equal("POLYGON (151 -33,152 -33,152 -34,151 -34,151 -33)", fence.GetWKT(true));
+            Assert.Equal("(151 -33,152 -33,152 -34,151 -34,151 -33)", fence.GetWKT());
+            Assert.Equal(string.Empty, new MapGeofenceView("empty fence").GetWKT());
+
+            Assert.True(fence.PointInGeofence(-33.5, 151.5));
+            Assert.True(fence.PointInGeofence(new MapLocation(-33.9, 151.1)));
+            Assert.False(fence.PointInGeofence(-34.5, 151.5));
+            Assert.False(fence.PointInGeofence(-33.5, 152.5));
+
+            var area = fence.GetArea();
+            Assert.Equal(new[] { -33.0, 151, -34, 152 }, new[] { area.Top, area.Left, area.Bottom, area.Right });
+            Assert.True(fence.AreaInGeofence(new MapArea(new MapLocation(-33.8, 151.8), new MapLocation(-35, 153))));
+            Assert.False(fence.AreaInGeofence(new MapArea(new MapLocation(-35, 151), new MapLocation(-36, 152))));
+
+            Assert.Equal(MapPriorityEnum.Normal, fence.Priority);
+            fence.IsSelected = true;
+            Assert.Equal(MapPriorityEnum.MidHigh, fence.Priority);
+        }
+
+        [Fact]
+        public void MapGeofenceData_PointInPolygon_FollowsAConcaveBorder()
+        {
+            // A U open to the north: arms from 151 to 151.2 and from 151.8 to 152, joined south of -33.8.
+            var data = new MapGeofenceData();
+            data.Init(new IMapLocation[]
+            {
+                new MapLocation(-33, 151), new MapLocation(-33, 151.2), new MapLocation(-33.8, 151.2), new MapLocation(-33.8, 151.8),
+                new MapLocation(-33, 151.8), new MapLocation(-33, 152), new MapLocation(-34, 152), new MapLocation(-34, 151),
+            });
+            Assert.True(data.PointInGeofence(-33.5, 151.1));
+            Assert.True(data.PointInGeofence(-33.5, 151.9));
+            Assert.True(data.PointInGeofence(-33.9, 151.5));
+            Assert.False(data.PointInGeofence(-33.5, 151.5));
+            Assert.False(data.PointInGeofence(-33.5, 150.9));
+            Assert.Equal(8, data.Cast<IMapLocation>().Count());
+        }
+
+        [Fact]
+        public void MapGeofenceCollection_EditsTheFence_AndMeasuresIt()
+        {
+            var fence = new MapGeofenceCollection("edited fence");
+            foreach (var location in TestData.Square())
+            {
+                fence.Add(new MapGeofencePointView(location));
+            }
+            Assert.True(fence.PointInGeofence(-33.5, 151.5));
+            Assert.False(fence.PointInGeofence(-34.5, 151.5));
+            Assert.True(fence.AreaInGeofence(new MapArea(new MapLocation(-33.8, 151.8), new MapLocation(-35, 153))));
+            Assert.False(fence.AreaInGeofence(new MapArea(new MapLocation(-35, 151), new MapLocation(-36, 152))));
+            var sides = MapTools.GetDirectDistance(-33, 151, -33, 152) + MapTools.GetDirectDistance(-33, 152, -34, 152) + MapTools.GetDirectDistance(-34, 152, -34, 151);
+            Assert.Equal(sides, fence.TotalDistance, 6);
+
+            var north = new MapGeofencePointView(-32.9, 151.5);
+            Assert.Equal(1, fence.GetInsertPos(north));
+            fence.InsertByMinDistance(north);
+            Assert.Same(north, fence[1]);
+            Assert.True(fence.MoveDown(north));
+            Assert.Same(north, fence[2]);
+            Assert.True(fence.MoveUp(2));
+            Assert.False(fence.MoveUp(0));
+
+            var view = fence.GetMapGeofenceView();
+            Assert.Equal(5, view.VertexCount);
+            Assert.True(view.PointInGeofence(-32.95, 151.5));
+
+            fence.RemoveRange(new MapCollection(items: new List<IMapObject> { north }));
+            Assert.Equal(4, fence.Count);
+            fence.IsSelectable = false;
+            Assert.All(fence.Items, item => Assert.False(item.IsSelectable));
+        }
+
+        [Fact]
+        public void Geofences_AreOffsetAroundTheFence_AndCutOutOfEachOther()
+        {
+            var square = Fence("base fence", TestData.Square());
+            var offset = Fence("offset fence", MapGeofenceCollection.OffsetGeofence(square, 1000));
+            Assert.All(TestData.Square(), vertex => Assert.True(offset.PointInGeofence(vertex)));
+            var area = offset.GetArea();
+            // 1000 Mercator metres are about 830 m at this latitude: 0.0075 degrees of latitude.
+            Assert.InRange(area.Top, -33 + 0.007, -33 + 0.008);
+            Assert.InRange(area.Bottom, -34 - 0.008, -34 - 0.007);
+
+            var eastHalf = Fence("east fence", new IMapLocation[] { new MapLocation(-32, 151.5), new MapLocation(-32, 153), new MapLocation(-35, 153), new MapLocation(-35, 151.5) });
+            var westHalf = Fence("west fence", MapGeofenceCollection.ExcludeIntersections(square, new List<IMapGeofence> { square, eastHalf }));
+            var westArea = westHalf.GetArea();
+            Assert.Equal(new[] { -33.0, 151, -34, 151.5 }, new[] { westArea.Top, westArea.Left, westArea.Bottom, westArea.Right }.Select(x => System.Math.Round(x, 6)));
+            Assert.True(westHalf.PointInGeofence(-33.5, 151.25));
+            Assert.False(westHalf.PointInGeofence(-33.5, 151.75));
+        }
+
+        [Fact]
+        public void GeofenceClass_BuildsTheFenceFromTheMapControlsClicks()
+        {
+            var map = new ExampleMapControl();
+            var geofence = new GeofenceClass(map) { AddByClick = true };
+            var changes = 0;
+            geofence.OnGOFencePointsChanged += () => changes++;
+            geofence.ShowGOFence();
+            Assert.Same(geofence.GOFencePoints, map.MapObjCollectionsList.GetByName(geofence.GOFencePoints.Name));
+
+            map.Click(-33, 151);
+            map.Click(-33, 152);
+            map.Click(-34, 152);
+            Assert.Equal(3, geofence.GOFencePoints.Count);
+            Assert.Equal(6, changes);
+            Assert.Same(geofence.GOFencePoints[2], map.SelectedObjects.Single());
+            geofence.AddByClick = false;
+            map.Click(-34, 151);
+            Assert.Equal(3, geofence.GOFencePoints.Count);
+
+            geofence.InsertMode = true;
+            geofence.AddNewPoint(-32.9, 151.5);
+            Assert.Equal(-32.9, geofence.GOFencePoints[1].Latitude);
+            geofence.MoveSelectedObjectsDown();
+            Assert.Equal(-32.9, geofence.GOFencePoints[2].Latitude);
+            geofence.MoveSelectedObjectsUp();
+            Assert.Equal(-32.9, geofence.GOFencePoints[1].Latitude);
+            geofence.RemoveSelectedObjectsFromRoute();
+            Assert.Equal(3, geofence.GOFencePoints.Count);
+            Assert.Empty(map.SelectedObjects);
+
+            var kilometres = MapTools.GetDirectDistance(-33, 151, -33, 152, MapDistanceUnitsEnum.Kilometers) + MapTools.GetDirectDistance(-33, 152, -34, 152, MapDistanceUnitsEnum.Kilometers);
+            Assert.Equal(kilometres, geofence.GetStrightDistance(), 6);
+            geofence.SetNewPoints(TestData.Square());
+            Assert.Equal(4, geofence.GOFencePoints.Count);
+
+            geofence.HideGOFence();
+            Assert.False(map.MapObjCollectionsList.ContainsKey(geofence.GOFencePoints.Name));
+            geofence.AddByClick = true;
+            map.Click(-35, 151);
+            Assert.Equal(4, geofence.GOFencePoints.Count);
+        }
+
+        [Fact]
+        public void MapRegionMatrixCollection_FollowsItsCornersOnTheTileGrid()
+        {
+            var matrix = new MapRegionMatrixCollection(10, new Rectangle(940, 600, 3, 2), true);
+            double top, left, bottom, right;
+            MapTools.TileToWorldPos(600, 940, 10, out top, out left);
+            MapTools.TileToWorldPos(602, 943, 10, out bottom, out right);
+            var area = matrix.RegionAreaLocation;
+            Assert.Equal(new[] { top, left, bottom, right }, new[] { area.Top, area.Left, area.Bottom, area.Right });
+            Assert.Equal(5, matrix.Count);
+
+            var topLeftTile = new MatrixPoint(938, 599, 10);
+            var bottomRightTile = new MatrixPoint(944, 603, 10);
+            var topLeft = matrix[0];
+            var bottomRight = matrix[2];
+            topLeft.Latitude = topLeftTile.Latitude;
+            topLeft.Longitude = topLeftTile.Longitude;
+            bottomRight.Latitude = bottomRightTile.Latitude;
+            bottomRight.Longitude = bottomRightTile.Longitude;
+            Assert.Equal(new Rectangle(938, 599, 7, 5), matrix.RegionArea);
+
+            var fromArea = new MapRegionMatrixCollection(10, new MapArea(new MapLocation(topLeftTile.Latitude, topLeftTile.Longitude), new MapLocation(bottomRightTile.Latitude, bottomRightTile.Longitude)), true);
+            Assert.Equal(new Rectangle(938, 599, 7, 5), fromArea.RegionArea);
+            Assert.Equal("ExclusionZone:938:599:7:5:10", fromArea.Name);
+        }
+    }
+}

@@ -145,7 +145,7 @@ namespace RaldaNo.TelreVio
 
         public virtual bool PointInGeofence(IMapLocation point)
         {
-            return m_Data.PointInGeofence(point);
+            return PointInGeofence(point.Latitude, point.Longitude);
         }
 
         public virtual bool PointInGeofence(double latitude, double longitude)
@@ -182,7 +182,7 @@ namespace RaldaNo.TelreVio
             IMapLocation first = null;
             var sb = new StringBuilder(addLabel ? "POLYGON (" : "(");
 
-            foreach (var loc in m_Data.OfType<IMapLocation>())
+            foreach (var loc in this.OfType<IMapLocation>())
             {
                 if (first == null)
                 {

@@ -13,6 +13,8 @@ namespace RaldaNo.TelreVio
     [DebuggerDisplay("MapRegionMatrixCollection - {Count} items")]
     public class MapRegionMatrixCollection : IMapCollection, IMapMatrix
     {
+        /// <summary>How far (degrees) the bottom-right corner is taken into the area: on a tile's edge it leaves the tile beyond out</summary>
+        private const double TILE_EDGE_TOLERANCE = 1e-9;
         private static readonly IMapObjectStyle m_DefaultStyle;
 
         /// <summary>Style for all MapObjects of the current collection</summary>
@@ -329,14 +331,11 @@ namespace RaldaNo.TelreVio
         /// <summary>Изменились географические координаты текущего объекта</summary>
         private void LocationChanged()
         {
-            if (!AllowToUpdateRegionArea)
-                return;
-
             var locations = RegionAreaLocation.Duplicate();
             int topTileY, leftTileX;
             MapTools.WorldToTilePos(locations.Top, locations.Left, Zoom, out topTileY, out leftTileX);
             int bottomTileY, rightTileX;
-            MapTools.WorldToTilePos(locations.Bottom, locations.Right, Zoom, out bottomTileY, out rightTileX);
+            MapTools.WorldToTilePos(locations.Bottom + TILE_EDGE_TOLERANCE, locations.Right - TILE_EDGE_TOLERANCE, Zoom, out bottomTileY, out rightTileX);
             m_RegionArea = new Rectangle(leftTileX, topTileY, rightTileX - leftTileX + 1, bottomTileY - topTileY + 1);
         }
         #endregion //Locations

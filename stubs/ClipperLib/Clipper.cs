@@ -1,7 +1,8 @@
 // Stand-in for the vendored Clipper 6 polygon library (namespace RaldaNo.TelreVio.ClipperLib), which no
 // registry serves. It holds only what MapGeofenceCollection.OffsetGeofence and ExcludeIntersections call and
 // hands the clipping and offsetting to the Clipper2 package. Latitude and longitude map to a planar grid of
-// spherical Mercator metres scaled by 1e6, so that an offset of N * 1e6 is N Mercator metres.
+// spherical Mercator metres scaled by 1e6; ClipperOffset takes its delta as ground metres * 1e6 at the mean
+// latitude of its paths, and scales it to Mercator metres there.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -115,6 +116,7 @@ namespace RaldaNo.TelreVio.ClipperLib
     public class ClipperOffset
     {
         private readonly Clipper2Lib.ClipperOffset m_Offset;
+        private readonly List<double> m_Latitudes = new List<double>();
 
         public ClipperOffset(double miterLimit)
         {
@@ -124,12 +126,14 @@ namespace RaldaNo.TelreVio.ClipperLib
         public void AddPath(List<IntPoint> path, JoinTypeEnum joinType, EndTypeEnum endType)
         {
             m_Offset.AddPath(Clipper.ToPath64(path), (JoinType)joinType, (EndType)endType);
+            m_Latitudes.AddRange(path.Select(point => Clipper.GetLatLong(point).Latitude));
         }
 
         public void Execute(ref List<List<IntPoint>> solution, double delta)
         {
             var result = new Paths64();
-            m_Offset.Execute(delta, result);
+            // The Mercator grid is stretched by 1 / cos(latitude) against the ground
+            m_Offset.Execute(delta / Math.Cos(m_Latitudes.Average() * Math.PI / 180), result);
             solution = Clipper.FromPaths64(result);
         }
     }

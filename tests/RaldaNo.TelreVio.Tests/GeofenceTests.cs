@@ -69,7 +69,9 @@ namespace RaldaNo.TelreVio.Tests
                 fence.Add(new MapGeofencePointView(location));
             }
             Assert.True(fence.PointInGeofence(-33.5, 151.5));
+            Assert.True(fence.PointInGeofence(new MapLocation(-33.5, 151.5)));
             Assert.False(fence.PointInGeofence(-34.5, 151.5));
+            Assert.Equal("(151 -33,152 -33,152 -34,151 -34,151 -33)", fence.GetWKT());
             Assert.True(fence.AreaInGeofence(new MapArea(new MapLocation(-33.8, 151.8), new MapLocation(-35, 153))));
             Assert.False(fence.AreaInGeofence(new MapArea(new MapLocation(-35, 151), new MapLocation(-36, 152))));
             var sides = MapTools.GetDirectDistance(-33, 151, -33, 152) + MapTools.GetDirectDistance(-33, 152, -34, 152) + MapTools.GetDirectDistance(-34, 152, -34, 151);
@@ -97,13 +99,15 @@ namespace RaldaNo.TelreVio.Tests
         [Fact]
         public void Geofences_AreOffsetAroundTheFence_AndCutOutOfEachOther()
         {
-            var square = Fence("base fence", TestData.Square());
-            var offset = Fence("offset fence", MapGeofenceCollection.OffsetGeofence(square, 1000));
-            Assert.All(TestData.Square(), vertex => Assert.True(offset.PointInGeofence(vertex)));
+            // Near 60 N the Mercator grid is stretched twice against the ground: the offset is ground metres.
+            var northern = new List<IMapLocation> { new MapLocation(60.1, 10), new MapLocation(60.1, 10.2), new MapLocation(60, 10.2), new MapLocation(60, 10) };
+            var offset = Fence("offset fence", MapGeofenceCollection.OffsetGeofence(Fence("northern fence", northern), 1000));
+            Assert.All(northern, vertex => Assert.True(offset.PointInGeofence(vertex)));
             var area = offset.GetArea();
-            // 1000 Mercator metres are about 830 m at this latitude: 0.0075 degrees of latitude.
-            Assert.InRange(area.Top, -33 + 0.007, -33 + 0.008);
-            Assert.InRange(area.Bottom, -34 - 0.008, -34 - 0.007);
+            Assert.InRange(MapTools.GetDirectDistance(60.1, 10.1, area.Top, 10.1), 990, 1010);
+            Assert.InRange(MapTools.GetDirectDistance(60.05, 10.2, 60.05, area.Right), 990, 1010);
+
+            var square = Fence("base fence", TestData.Square());
 
             var eastHalf = Fence("east fence", new IMapLocation[] { new MapLocation(-32, 151.5), new MapLocation(-32, 153), new MapLocation(-35, 153), new MapLocation(-35, 151.5) });
             var westHalf = Fence("west fence", MapGeofenceCollection.ExcludeIntersections(square, new List<IMapGeofence> { square, eastHalf }));
@@ -159,27 +163,29 @@ namespace RaldaNo.TelreVio.Tests
         [Fact]
         public void MapRegionMatrixCollection_FollowsItsCornersOnTheTileGrid()
         {
-            var matrix = new MapRegionMatrixCollection(10, new Rectangle(940, 600, 3, 2), true);
+            var tiles = new Rectangle(940, 614, 3, 2);
+            var matrix = new MapRegionMatrixCollection(10, tiles, true);
             double top, left, bottom, right;
-            MapTools.TileToWorldPos(600, 940, 10, out top, out left);
-            MapTools.TileToWorldPos(602, 943, 10, out bottom, out right);
+            MapTools.TileToWorldPos(614, 940, 10, out top, out left);
+            MapTools.TileToWorldPos(616, 943, 10, out bottom, out right);
             var area = matrix.RegionAreaLocation;
             Assert.Equal(new[] { top, left, bottom, right }, new[] { area.Top, area.Left, area.Bottom, area.Right });
             Assert.Equal(5, matrix.Count);
 
-            var topLeftTile = new MatrixPoint(938, 599, 10);
-            var bottomRightTile = new MatrixPoint(944, 603, 10);
+            // A user drags the top-left corner a little inside its own tile, then the bottom-right one into the middle of a tile beyond.
             var topLeft = matrix[0];
             var bottomRight = matrix[2];
-            topLeft.Latitude = topLeftTile.Latitude;
-            topLeft.Longitude = topLeftTile.Longitude;
+            topLeft.Longitude += 0.01;
+            Assert.Equal(tiles, matrix.RegionArea);
+            var bottomRightTile = new MatrixPoint(944, 617, 10);
             bottomRight.Latitude = bottomRightTile.Latitude;
             bottomRight.Longitude = bottomRightTile.Longitude;
-            Assert.Equal(new Rectangle(938, 599, 7, 5), matrix.RegionArea);
+            Assert.Equal(new Rectangle(940, 614, 5, 4), matrix.RegionArea);
 
-            var fromArea = new MapRegionMatrixCollection(10, new MapArea(new MapLocation(topLeftTile.Latitude, topLeftTile.Longitude), new MapLocation(bottomRightTile.Latitude, bottomRightTile.Longitude)), true);
-            Assert.Equal(new Rectangle(938, 599, 7, 5), fromArea.RegionArea);
-            Assert.Equal("ExclusionZone:938:599:7:5:10", fromArea.Name);
+            // Its area, turned back into tiles by a collection that does not watch its corners, gives the same rectangle.
+            var fromArea = new MapRegionMatrixCollection(10, new MapRegionMatrixCollection(10, tiles, false).RegionAreaLocation, false);
+            Assert.Equal(tiles, fromArea.RegionArea);
+            Assert.Equal("ExclusionZone:940:614:3:2:10", fromArea.Name);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -180,7 +181,7 @@ namespace RaldaNo.TelreVio
             }
 
             IMapLocation first = null;
-            var sb = new StringBuilder(addLabel ? "POLYGON (" : "(");
+            var sb = new StringBuilder(addLabel ? "POLYGON ((" : "(");
 
             foreach (var loc in this.OfType<IMapLocation>())
             {
@@ -189,10 +190,10 @@ namespace RaldaNo.TelreVio
                     first = loc;
                 }
 
-                sb.AppendFormat("{0} {1},", loc.Longitude, loc.Latitude);
+                sb.AppendFormat(CultureInfo.InvariantCulture, "{0} {1},", loc.Longitude, loc.Latitude);
             }
 
-            sb.AppendFormat("{0} {1})", first.Longitude, first.Latitude);
+            sb.AppendFormat(CultureInfo.InvariantCulture, addLabel ? "{0} {1}))" : "{0} {1})", first.Longitude, first.Latitude);
             return sb.ToString();
         }
 
@@ -396,7 +397,7 @@ namespace RaldaNo.TelreVio
             }
 
             m_Items.Add(mapObject);
-            return m_Items.IndexOf(mapObject);
+            return m_Items.Count - 1;
         }
 
         public void Insert(int index, object value)

@@ -13,7 +13,7 @@ namespace RaldaNo.TelreVio
         {
             get
             {
-                return MapObject.Image;
+                return MapObject?.Image;
             }
             set
             {

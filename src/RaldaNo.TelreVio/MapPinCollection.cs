@@ -100,7 +100,7 @@ namespace RaldaNo.TelreVio
                 return false;
 
             // Добавляем его в список измененных для последующего сохранения в базе данных
-            if ((pin.State & MapPinStateEnum.New) == MapPinStateEnum.New)
+            if ((pin.State & MapPinStateEnum.New) != MapPinStateEnum.New)
             {
                 pin.State |= MapPinStateEnum.Deleted;
                 m_DeletedPins.Add(pin);

@@ -280,7 +280,7 @@ namespace RaldaNo.TelreVio
             if (mapObject != null)
             {
                 Items.Add(mapObject);
-                return Items.IndexOf(mapObject);
+                return Items.Count - 1;
             }
 
             return -1;

@@ -81,16 +81,7 @@ namespace RaldaNo.TelreVio
 
 		public object Clone()
 		{
-			return new MapLabelStyle
-			{
-				Alignment = Alignment,
-				BackBrush = BackBrush,
-				BackColor = BackColor,
-				BorderPen = BorderPen,
-				Font = Font,
-				ForeColor = ForeColor,
-				Position = Position
-			};
+			return new MapLabelStyle(Position, Alignment, ForeColor, BackColor, BackBrush, Font, BorderPen);
 		}
 
 		#endregion

@@ -32,6 +32,13 @@ namespace RaldaNo.TelreVio.Tests
             var real = route.GetTotalDistance(true);
             Assert.Equal(new[] { 30000.0, 20.0 }, new[] { real.DistanceMetres, route.TravelTime });
             Assert.True(real.IsRealDistancesUsed);
+            Assert.Equal(20000, route.GetTotalDistance(false, 0, 1).DistanceMetres);
+            Assert.Equal(30000, route.TotalDistance);
+            var d = TestData.View("d", -33, 151.3);
+            route.AddRange(new MapCollection(items: new List<IMapObject> { d }));
+            Assert.Equal(30000 + MapTools.GetDirectDistance(c, d), route.TotalDistance, 6);
+            Assert.True(route.RemoveRange(new MapCollection(items: new List<IMapObject> { d })));
+            Assert.Equal(30000, route.TotalDistance);
 
             Assert.True(route.MoveUp(c));
             Assert.True(route.MoveDown(0));
@@ -166,7 +173,7 @@ namespace RaldaNo.TelreVio.Tests
         }
 
         [Fact]
-        public void MapPinCollection_TakesOnlyPins_RaisesItsEvents_AndKeepsDeletedNewPins()
+        public void MapPinCollection_TakesOnlyPins_RaisesItsEvents_AndKeepsDeletedStoredPins()
         {
             var pins = new MapPinCollection();
             var events = new List<string>();
@@ -189,8 +196,8 @@ namespace RaldaNo.TelreVio.Tests
             pins.Save(true);
 
             Assert.Equal(new[] { "add MapPinView 1", "delete MapPinView 1", "save True" }, events);
-            Assert.True((newPin.State & MapPinStateEnum.Deleted) == MapPinStateEnum.Deleted);
-            Assert.Same(newPin, pins.DeletedPins.Items.Single());
+            Assert.True((loadedPin.State & MapPinStateEnum.Deleted) == MapPinStateEnum.Deleted);
+            Assert.Same(loadedPin, pins.DeletedPins.Items.Single());
             Assert.Empty(pins);
         }
 

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using RaldaNo.TelreVio.Example;
 using RaldaNo.TelreVio.Tools;
 using RaldaNo.TravelMatrix;
@@ -23,9 +25,20 @@ namespace RaldaNo.TelreVio.Tests
             var fence = Fence("square fence", TestData.Square());
             Assert.Equal(new[] { 4, 4 }, new[] { fence.VertexCount, fence.Count });
             Assert.IsType<MapGeofencePointView>(fence[0]);
-            Assert.Equal("POLYGON (151 -33,152 -33,152 -34,151 -34,151 -33)", fence.GetWKT(true));
+            Assert.Equal("POLYGON ((151 -33,152 -33,152 -34,151 -34,151 -33))", fence.GetWKT(true));
             Assert.Equal("(151 -33,152 -33,152 -34,151 -34,151 -33)", fence.GetWKT());
             Assert.Equal(string.Empty, new MapGeofenceView("empty fence").GetWKT());
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
+            try
+            {
+                var triangle = new IMapLocation[] { new MapLocation(-33.5, 151.5), new MapLocation(-33.5, 152), new MapLocation(-34, 152) };
+                Assert.Equal("(151.5 -33.5,152 -33.5,152 -34,151.5 -33.5)", Fence("triangle", triangle).GetWKT());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
 
             Assert.True(fence.PointInGeofence(-33.5, 151.5));
             Assert.True(fence.PointInGeofence(new MapLocation(-33.9, 151.1)));
@@ -106,6 +119,7 @@ namespace RaldaNo.TelreVio.Tests
             var area = offset.GetArea();
             Assert.InRange(MapTools.GetDirectDistance(60.1, 10.1, area.Top, 10.1), 990, 1010);
             Assert.InRange(MapTools.GetDirectDistance(60.05, 10.2, 60.05, area.Right), 990, 1010);
+            Assert.Empty(MapGeofenceCollection.OffsetGeofence(Fence("northern fence", northern), -10000));
 
             var square = Fence("base fence", TestData.Square());
 

@@ -183,6 +183,7 @@ namespace RaldaNo.TelreVio.Tests
 
             item.PerformClick();
             Assert.Same(item, sender);
+            Assert.Null(new TDToolStripMenuItem(null, null).Image);
         }
     }
 }

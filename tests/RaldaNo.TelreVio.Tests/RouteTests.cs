@@ -30,6 +30,9 @@ namespace RaldaNo.TelreVio.Tests
 
             var fixedEnds = MapDistanceMatrix.ToArray(new MapDistanceMatrix(points, -1).GetOptimizedRoute(points[0], points[3]), points[0]);
             Assert.Equal("p151 p151.1 p151.2 p151.3 p151.4", Order(fixedEnds));
+
+            var toAnotherPoint = new MapDistanceMatrix(points.Take(3).ToArray(), -1).GetOptimizedRoute(points[0], points[3]);
+            Assert.Equal("p151 p151.1 p151.3 p151.4", Order(MapDistanceMatrix.ToArray(toAnotherPoint, points[0])));
         }
 
         [Fact]
@@ -41,6 +44,11 @@ namespace RaldaNo.TelreVio.Tests
             matrix.CorrectRoute(route);
             Assert.Equal(4, matrix.Corrections.Count);
             Assert.Equal(Order(route), Order(MapDistanceMatrix.ToArray(matrix.GetOptimizedRoute(), route[0])));
+
+            // Fixed ends against the given order leave no allowed link to take: the route stops short.
+            var reversed = new MapDistanceMatrix(points, -1);
+            reversed.CorrectRoute(points.Reverse().ToArray());
+            Assert.All(reversed.GetOptimizedRoute(points[0], points[2]), link => Assert.True(link.Start.Longitude > link.Finish.Longitude));
         }
 
         [Fact]
@@ -85,6 +93,7 @@ namespace RaldaNo.TelreVio.Tests
             entries.Sort();
             Assert.Equal(new[] { 1, 2 }, entries.Select(entry => entry.DestinationIndex));
             Assert.Equal(new[] { 1500, 120, 3 }, new[] { entries[1].Distance, entries[1].TravelTime, entries[1].CostFactor });
+            Assert.Equal(0, entries[0].CompareTo(new MatrixEntry { DestinationIndex = 1 }));
 
             var items = new List<DistanceMatrixItem> { new DistanceMatrixItem { I = 1, J = 0 }, new DistanceMatrixItem { I = 0, J = 2 }, new DistanceMatrixItem { I = 0, J = 1 } };
             items.Sort();

@@ -130,6 +130,10 @@ namespace RaldaNo.TelreVio.Tests
             Assert.False(backwards.HasClippedStart);
             Assert.True(backwards.HasClippedFinish);
 
+            var fromTopEdge = new MapLine(new Point(100, 10), new Point(100, 200));
+            Assert.True(fromTopEdge.IntersectWith(new Rectangle(10, 10, 200, 100)));
+            Assert.Equal(new[] { new Point(100, 10), new Point(100, 110) }, new[] { fromTopEdge.ClippedLine.Start, fromTopEdge.ClippedLine.Finish });
+
             Assert.False(new MapLine(new Point(-10, -10), new Point(-5, 300)).IntersectWith(new Rectangle(0, 0, 200, 100)));
             Assert.Equal(new Point(5, 5), new MapLine(new Point(0, 0), new Point(10, 10)).GetIntersectionPoint(new Point(0, 10), new Point(10, 0)));
             Assert.True(MapLine.IsIntersecting(new Point(0, 0), new Point(10, 10), new Point(0, 10), new Point(10, 0)));

@@ -39,6 +39,7 @@ namespace RaldaNo.TelreVio
 
             Point[] arr = new Point[2];
             int index = -1;
+            HasClippedStart = HasClippedFinish = true;
 
             if (rect.Contains(Start))
             {
@@ -60,7 +61,7 @@ namespace RaldaNo.TelreVio
             {
                 intersectionPoint = GetIntersectionPoint(x, y, x + width, y);
 
-                if (intersectionPoint != Point.Empty)
+                if (intersectionPoint != Point.Empty && (index < 0 || intersectionPoint != arr[0]))
                 {
                     arr[++index] = intersectionPoint;
                 }
@@ -70,7 +71,7 @@ namespace RaldaNo.TelreVio
             {
                 intersectionPoint = GetIntersectionPoint(x, y, x, y + height);
 
-                if (intersectionPoint != Point.Empty)
+                if (intersectionPoint != Point.Empty && (index < 0 || intersectionPoint != arr[0]))
                 {
                     arr[++index] = intersectionPoint;
                 }
@@ -80,7 +81,7 @@ namespace RaldaNo.TelreVio
             {
                 intersectionPoint = GetIntersectionPoint(x + width, y + height, x + width, y);
 
-                if (intersectionPoint != Point.Empty)
+                if (intersectionPoint != Point.Empty && (index < 0 || intersectionPoint != arr[0]))
                 {
                     arr[++index] = intersectionPoint;
                 }
@@ -90,7 +91,7 @@ namespace RaldaNo.TelreVio
             {
                 intersectionPoint = GetIntersectionPoint(x + width, y + height, x, y + height);
 
-                if (intersectionPoint != Point.Empty)
+                if (intersectionPoint != Point.Empty && (index < 0 || intersectionPoint != arr[0]))
                 {
                     arr[++index] = intersectionPoint;
                 }

@@ -53,6 +53,7 @@ namespace RaldaNo.TelreVio
             if (rectSizeF.Width == 0 || rectSizeF.Height == 0)
             {
                 Showed = false;
+                strF.Dispose();
                 return;
             }
 
@@ -78,7 +79,11 @@ namespace RaldaNo.TelreVio
             g.FillRectangle(Style.BackBrush, x - 1, y - 1, rectSizeF.Width + 2,rectSizeF.Height + 2);
             g.DrawRectangle(Style.BorderPen, x - 1, y - 1, rectSizeF.Width + 2, rectSizeF.Height + 2);
 
-            g.DrawString(Text, Style.Font, new SolidBrush(Style.ForeColor), new RectangleF(x, y, rectSizeF.Width, rectSizeF.Height), strF);
+            using (var foreBrush = new SolidBrush(Style.ForeColor))
+            {
+                g.DrawString(Text, Style.Font, foreBrush, new RectangleF(x, y, rectSizeF.Width, rectSizeF.Height), strF);
+            }
+            strF.Dispose();
         }
     }
 }

@@ -331,6 +331,7 @@ namespace RaldaNo.TelreVio.Tools
                     m_Elements.Add(new Element(endAt));
                     endIdx = m_Elements.Count - 1;
                     Dimension++;
+                    m_Matrix = null; // the matrix grows: Init refills it
                 }
             }
 
@@ -351,6 +352,8 @@ namespace RaldaNo.TelreVio.Tools
                 MatrixReduction(false);
                 // find a zero element with maximum summary of paddings
                 max = FindMaxZeroPower();
+                if (max == null)
+                    break;
                 // add this link to result
                 m_Sorted.Add(
                     new MapLink(m_Elements[max.Row].Location, m_Elements[max.Col].Location)
@@ -401,7 +404,10 @@ namespace RaldaNo.TelreVio.Tools
                     var idxJ = System.Array.IndexOf(m_LocationsArray, route[j]);
 
                     if (idxI == -1 || idxJ == -1)
+                    {
                         MessageBox.Show(@"Critical Error!!! Can not identify the route points");
+                        continue;
+                    }
 
                     if (!contains)
                         Corrections.Add(new Position(idxI, idxJ));

@@ -30,8 +30,10 @@ namespace RaldaNo.TravelMatrix
 
 			if (this.I > ((DistanceMatrixItem)obj).I)
 				result = 1;
-			else if (this.I == ((DistanceMatrixItem)obj).I && this.J >= ((DistanceMatrixItem)obj).J)
+			else if (this.I == ((DistanceMatrixItem)obj).I && this.J > ((DistanceMatrixItem)obj).J)
 				result = 1;
+			else if (this.I == ((DistanceMatrixItem)obj).I && this.J == ((DistanceMatrixItem)obj).J)
+				result = 0;
 
 			return result;
 		}
@@ -76,6 +78,8 @@ namespace RaldaNo.TravelMatrix
 
 			if (this.DestinationIndex > ((MatrixEntry)obj).DestinationIndex)
 				result = 1;
+			else if (this.DestinationIndex == ((MatrixEntry)obj).DestinationIndex)
+				result = 0;
 
 			return result;
 		}

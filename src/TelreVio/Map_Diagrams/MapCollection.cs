@@ -143,7 +143,7 @@ namespace RaldaNo.TelreVio
         {
             if (mapObject == null) return -1;
             m_Items.Add(mapObject);
-            return m_Items.IndexOf(mapObject);
+            return m_Items.Count - 1;
         }
 
         public void Insert(int index, object value)
@@ -524,6 +524,10 @@ namespace RaldaNo.TelreVio
             var result1 = new List<List<RaldaNo.TelreVio.ClipperLib.IntPoint>>();
             clipperOffset.Execute(ref result1, offsetSize * 1e6);
             var result2 = RaldaNo.TelreVio.ClipperLib.Clipper.CleanPolygons(result1);
+            if (result2.Count == 0)
+            {
+                return result;
+            }
             var resultPolygon = result2[0];
             foreach (var intPoint in resultPolygon)
             {

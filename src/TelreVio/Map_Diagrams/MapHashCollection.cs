@@ -113,11 +113,13 @@ namespace RaldaNo.TelreVio
             if (mapCollection != null)
             {
                 AddRange(mapCollection.Items);
+                m_TotalDistance = null;
             }
         }
 
         public virtual bool RemoveRange(IMapCollection mapCollection)
         {
+            m_TotalDistance = null;
             return mapCollection != null && RemoveRange(mapCollection.Items);
         }
 
@@ -153,12 +155,14 @@ namespace RaldaNo.TelreVio
             }
 
             RealDistances[fromPos][toPos] = value;
+            m_TotalDistance = null;
 
         }
 
         public virtual MapRouteInfo GetTotalDistance(bool recalculate = false, int startIdx = -1, int stopIdx = -1)
         {
-            if (startIdx >= 0 || stopIdx >= 0)
+            var isRange = startIdx >= 0 || stopIdx >= 0;
+            if (isRange)
             {
                 m_TotalDistance = null; // if range selection is not null => recalcutation needed
             }
@@ -195,7 +199,12 @@ namespace RaldaNo.TelreVio
                 }
             }
             m_TotalDistance.IsRealDistancesUsed = isRealDistances;
-            return m_TotalDistance;
+            var result = m_TotalDistance;
+            if (isRange)
+            {
+                m_TotalDistance = null; // a range's sum is not the route's total
+            }
+            return result;
 
         }
 

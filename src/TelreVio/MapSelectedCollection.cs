@@ -88,7 +88,7 @@ namespace RaldaNo.TelreVio
             lock (m_SafeUpdate)
             {
                 foreach (var point in m_List)
-                    ((RaldaNo.IIsSelected)point).IsSelected = false;
+                    point.IsSelected = false;
 
                 base.Clear();
             }
@@ -105,7 +105,7 @@ namespace RaldaNo.TelreVio
             if (!mapObject.IsSelectable || !base.Add(mapObject))
                 return false;
 
-            ((RaldaNo.IIsSelected)mapObject).IsSelected = true;
+            mapObject.IsSelected = true;
             NotifyCollectionChanged();
             return true;
         }
@@ -123,9 +123,9 @@ namespace RaldaNo.TelreVio
             if (!lastChangeState)
                 BeginUpdate();
 
-            foreach (var _coll in collection)
+            foreach (var mapObject in collection)
             {
-                if (Add(_coll))
+                if (Add(mapObject))
                     isDataChanged = true;
             }
 
@@ -146,9 +146,9 @@ namespace RaldaNo.TelreVio
             if (!lastChangeState)
                 BeginUpdate();
 
-            foreach (var _coll in mapCollection.Items)
+            foreach (var mapObject in mapCollection.Items)
             {
-                if (Add(_coll))
+                if (Add(mapObject))
                     isDataChanged = true;
             }
 
@@ -169,9 +169,9 @@ namespace RaldaNo.TelreVio
             if (!lastChangeState)
                 BeginUpdate();
 
-            foreach (var coll in collection)
+            foreach (var item in collection)
             {
-                if (coll is IMapObject mapObject && Add(mapObject))
+                if (item is IMapObject mapObject && Add(mapObject))
                     isDataChanged = true;
             }
 
@@ -187,7 +187,7 @@ namespace RaldaNo.TelreVio
             if (!mapObject.IsSelectable || !base.AddOrReplace(mapObject))
                 return false;
 
-            ((RaldaNo.IIsSelected)mapObject).IsSelected = true;
+            mapObject.IsSelected = true;
             NotifyCollectionChanged();
             return true;
         }
@@ -200,7 +200,7 @@ namespace RaldaNo.TelreVio
             if (mapObject == null || !base.Remove(mapObject))
                 return false;
 
-            ((RaldaNo.IIsSelected)mapObject).IsSelected = false;
+            mapObject.IsSelected = false;
             NotifyCollectionChanged();
             return true;
         }
@@ -214,7 +214,7 @@ namespace RaldaNo.TelreVio
             if (mapObject == null || !base.Remove(mapObject))
                 return false;
 
-            ((RaldaNo.IIsSelected)mapObject).IsSelected = false;
+            mapObject.IsSelected = false;
             NotifyCollectionChanged();
             return true;
         }
@@ -228,7 +228,7 @@ namespace RaldaNo.TelreVio
             if (mapObject == null || !base.Remove(mapObject))
                 return false;
 
-            ((RaldaNo.IIsSelected)mapObject).IsSelected = false;
+            mapObject.IsSelected = false;
             NotifyCollectionChanged();
             return true;
         }
@@ -248,17 +248,17 @@ namespace RaldaNo.TelreVio
             if (!lastChangeState)
                 BeginUpdate();
 
-            var _allowedIDs = new HashSet<string>();
+            var allowedIds = new HashSet<string>();
             foreach (var mapObject in collection)
-                _allowedIDs.Add(mapObject.ObjId);
+                allowedIds.Add(mapObject.ObjId);
             for (var i = Count - 1; i >= 0; i--)
             {
                 var mapObject = m_List[i];
-                if (!_allowedIDs.Contains(mapObject.ObjId))
+                if (!allowedIds.Contains(mapObject.ObjId))
                 {
                     if (RemoveAt(i))
                     {
-                        ((RaldaNo.IIsSelected)mapObject).IsSelected = false;
+                        mapObject.IsSelected = false;
                         isDataChanged = true;
                     }
                 }
@@ -282,12 +282,12 @@ namespace RaldaNo.TelreVio
             if (!lastChangeState)
                 BeginUpdate();
 
-            foreach (var _coll in collection)
+            foreach (var mapObject in collection)
             {
                 if (Count == 0)
                     break;
 
-                if (RemoveById(_coll))
+                if (RemoveById(mapObject))
                     isDataChanged = true;
             }
 
@@ -309,12 +309,12 @@ namespace RaldaNo.TelreVio
             if (!lastChangeState)
                 BeginUpdate();
 
-            foreach (var _coll in mapCollection.Items)
+            foreach (var mapObject in mapCollection.Items)
             {
                 if (Count == 0)
                     break;
 
-                if (RemoveById(_coll))
+                if (RemoveById(mapObject))
                     isDataChanged = true;
             }
 

@@ -273,7 +273,7 @@ namespace RaldaNo.TelreVio
                 m_IsSelectable = value;
                 foreach (var item in this.Items)
                 {
-                    ((IMapSelectable)item).IsSelectable = value;
+                    item.IsSelectable = value;
                 }
             }
         }
@@ -296,10 +296,10 @@ namespace RaldaNo.TelreVio
             for (int i = 0, j = 0; i < Count; i++)
             {
                 if ((++j) == Count) { j = 0; }
-                if ((((IMapLocation)points[i]).Latitude < latitude && ((IMapLocation)points[j]).Latitude >= latitude) ||
-                    (((IMapLocation)points[j]).Latitude < latitude && ((IMapLocation)points[i]).Latitude >= latitude))
+                if ((points[i].Latitude < latitude && points[j].Latitude >= latitude) ||
+                    (points[j].Latitude < latitude && points[i].Latitude >= latitude))
                 {
-                    if (((IMapLocation)points[i]).Longitude + (latitude - ((IMapLocation)points[i]).Latitude) / (((IMapLocation)points[j]).Latitude - ((IMapLocation)points[i]).Latitude) * (((IMapLocation)points[j]).Longitude - ((IMapLocation)points[i]).Longitude) < longitude)
+                    if (points[i].Longitude + (latitude - points[i].Latitude) / (points[j].Latitude - points[i].Latitude) * (points[j].Longitude - points[i].Longitude) < longitude)
                     {
                         result = !result;
                     }
@@ -320,7 +320,7 @@ namespace RaldaNo.TelreVio
         public override bool Add(IMapObject mapObject)
         {
             if (mapObject == null) return false;
-            ((IMapSelectable)mapObject).IsSelectable = IsSelectable;
+            mapObject.IsSelectable = IsSelectable;
             Items.Add(mapObject);
             m_CollectionChanged = true;
             return true;
@@ -331,7 +331,7 @@ namespace RaldaNo.TelreVio
             int result = base.AddObject(mapObject);
             if (result >= 0)
             {
-                ((IMapSelectable)mapObject).IsSelectable = IsSelectable;
+                mapObject.IsSelectable = IsSelectable;
                 m_CollectionChanged = true;
             }
             return result;
@@ -353,7 +353,7 @@ namespace RaldaNo.TelreVio
                 if (mapObject is IMapObject)
                 {
                     ((IMapSelectable)mapObject).IsSelectable = IsSelectable;
-                    Items.Add(((IMapObject)mapObject));
+                    Items.Add((IMapObject)mapObject);
                 }
             }
             m_CollectionChanged = true;
@@ -365,10 +365,8 @@ namespace RaldaNo.TelreVio
             Items.Clear();
             foreach (var mapObject in coll.Items)
             {
-                {
-                    ((IMapSelectable)mapObject).IsSelectable = IsSelectable;
-                    Items.Add(mapObject);
-                }
+                mapObject.IsSelectable = IsSelectable;
+                Items.Add(mapObject);
             }
             m_CollectionChanged = true;
         }
@@ -489,16 +487,16 @@ namespace RaldaNo.TelreVio
         {
             if (Count == 0) return 0;
             int result = Count;
-            double minTotalDistnce = this.TotalDistance + MapTools.GetDirectDistance(this.Items[this.Count - 1], mapObject);
+            double minTotalDistance = this.TotalDistance + MapTools.GetDirectDistance(this.Items[this.Count - 1], mapObject);
             for (int i = 0; i < Count - 1; i++)
             {
                 double linkDistance = MapTools.GetDirectDistance(Items[i], Items[i + 1]);
                 double distance1 = MapTools.GetDirectDistance(Items[i], mapObject);
                 double distance2 = MapTools.GetDirectDistance(mapObject, Items[i + 1]);
                 double calcTotalDistance = TotalDistance - linkDistance + distance1 + distance2;
-                if (calcTotalDistance < minTotalDistnce)
+                if (calcTotalDistance < minTotalDistance)
                 {
-                    minTotalDistnce = calcTotalDistance;
+                    minTotalDistance = calcTotalDistance;
                     result = i + 1;
                 }
 
@@ -513,25 +511,25 @@ namespace RaldaNo.TelreVio
             {
                 return result;
             }
-            var polygon = RaldaNo.TelreVio.ClipperLib.Clipper.GetPolygon(baseGeoFence);
+            var polygon = Clipper.GetPolygon(baseGeoFence);
             if (polygon.Count == 0)
             {
                 return result;
             }
 
-            var clipperOffset = new RaldaNo.TelreVio.ClipperLib.ClipperOffset(2);
-            clipperOffset.AddPath(polygon, RaldaNo.TelreVio.ClipperLib.JoinTypeEnum.jtMiter, RaldaNo.TelreVio.ClipperLib.EndTypeEnum.etClosedPolygon);
-            var result1 = new List<List<RaldaNo.TelreVio.ClipperLib.IntPoint>>();
-            clipperOffset.Execute(ref result1, offsetSize * 1e6);
-            var result2 = RaldaNo.TelreVio.ClipperLib.Clipper.CleanPolygons(result1);
-            if (result2.Count == 0)
+            var clipperOffset = new ClipperOffset(2);
+            clipperOffset.AddPath(polygon, JoinTypeEnum.jtMiter, EndTypeEnum.etClosedPolygon);
+            var offsetPolygons = new List<List<IntPoint>>();
+            clipperOffset.Execute(ref offsetPolygons, offsetSize * 1e6);
+            var cleanPolygons = Clipper.CleanPolygons(offsetPolygons);
+            if (cleanPolygons.Count == 0)
             {
                 return result;
             }
-            var resultPolygon = result2[0];
+            var resultPolygon = cleanPolygons[0];
             foreach (var intPoint in resultPolygon)
             {
-                result.Add(RaldaNo.TelreVio.ClipperLib.Clipper.GetLatLong(intPoint));
+                result.Add(Clipper.GetLatLong(intPoint));
             }
             return result;
         }
@@ -543,12 +541,12 @@ namespace RaldaNo.TelreVio
             {
                 return result;
             }
-            var polygon = RaldaNo.TelreVio.ClipperLib.Clipper.GetPolygon(baseGeoFence);
+            var polygon = Clipper.GetPolygon(baseGeoFence);
             if (polygon.Count == 0)
             {
                 return result;
             }
-            var result1 = new List<List<RaldaNo.TelreVio.ClipperLib.IntPoint>>
+            var polygons = new List<List<IntPoint>>
             {
                 polygon
             };
@@ -559,32 +557,32 @@ namespace RaldaNo.TelreVio
 
                     if (!ReferenceEquals(geoFence, baseGeoFence))
                     {
-                        var resultTmpList = new List<List<RaldaNo.TelreVio.ClipperLib.IntPoint>>();
-                        var clipper = new RaldaNo.TelreVio.ClipperLib.Clipper();
-                        clipper.AddPaths(result1, RaldaNo.TelreVio.ClipperLib.PolyTypeEnum.ptSubject, true);
-                        clipper.AddPath(RaldaNo.TelreVio.ClipperLib.Clipper.GetPolygon(geoFence), RaldaNo.TelreVio.ClipperLib.PolyTypeEnum.ptClip, true);
-                        clipper.Execute(RaldaNo.TelreVio.ClipperLib.ClipTypeEnum.ctDifference, resultTmpList);
-                        result1 = resultTmpList;
+                        var difference = new List<List<IntPoint>>();
+                        var clipper = new Clipper();
+                        clipper.AddPaths(polygons, PolyTypeEnum.ptSubject, true);
+                        clipper.AddPath(Clipper.GetPolygon(geoFence), PolyTypeEnum.ptClip, true);
+                        clipper.Execute(ClipTypeEnum.ctDifference, difference);
+                        polygons = difference;
                     }
                 }
             }
 
-            result1 = RaldaNo.TelreVio.ClipperLib.Clipper.CleanPolygons(result1);
-            if (result1.Count > 1)
+            polygons = Clipper.CleanPolygons(polygons);
+            if (polygons.Count > 1)
             {
                 System.Windows.Forms.MessageBox.Show("Geo-fence overlaps multiple polygons", "Process interrupted");
                 return baseGeoFence.OfType<IMapLocation>().ToList();
             }
-            else if (result1.Count == 0)
+            else if (polygons.Count == 0)
             {
                 return result;
             }
             else
             {
-                var resultPolygon = result1[0];
+                var resultPolygon = polygons[0];
                 foreach (var intPoint in resultPolygon)
                 {
-                    result.Add(RaldaNo.TelreVio.ClipperLib.Clipper.GetLatLong(intPoint));
+                    result.Add(Clipper.GetLatLong(intPoint));
                 }
                 return result;
             }

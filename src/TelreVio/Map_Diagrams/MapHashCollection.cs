@@ -86,7 +86,7 @@ namespace RaldaNo.TelreVio
             lock (m_SafeUpdate)
             {
                 Clear();
-                AddRange((IEnumerable)coll);
+                AddRange(coll);
                 m_TotalDistance = null;
             }
         }
@@ -103,7 +103,7 @@ namespace RaldaNo.TelreVio
         {
             lock (m_SafeUpdate)
             {
-                Items = new List<IMapObject>(((IMapCollection)coll).Items);
+                Items = new List<IMapObject>(coll.Items);
                 RepairIndexSecure();
                 m_TotalDistance = null;
             }
@@ -226,8 +226,8 @@ namespace RaldaNo.TelreVio
 
                 result = Math.Min(endIdx, Count);
 
-                double minTotalDistnce = this.TotalDistance;
-                minTotalDistnce += result == Count ?
+                double minTotalDistance = this.TotalDistance;
+                minTotalDistance += result == Count ?
                     MapTools.GetDirectDistance(this[Count - 1], mapObject) :// to the end
                     -MapTools.GetDirectDistance(this[result - 1], this[result]) +
                     MapTools.GetDirectDistance(this[result - 1], mapObject) +
@@ -240,9 +240,9 @@ namespace RaldaNo.TelreVio
                     double distance1 = MapTools.GetDirectDistance(item1, mapObject);
                     double distance2 = MapTools.GetDirectDistance(mapObject, item2);
                     double calcTotalDistance = TotalDistance - linkDistance + distance1 + distance2;
-                    if (calcTotalDistance < minTotalDistnce)
+                    if (calcTotalDistance < minTotalDistance)
                     {
-                        minTotalDistnce = calcTotalDistance;
+                        minTotalDistance = calcTotalDistance;
                         result = i;
                     }
                 }
@@ -263,11 +263,11 @@ namespace RaldaNo.TelreVio
             }
             lock (m_SafeUpdate)
             {
-                var copyItmes = new List<IMapObject>(this);
+                var copyItems = new List<IMapObject>(this);
                 Clear();
-                foreach (var item1 in copyItmes)
+                foreach (var item in copyItems)
                 {
-                    this.Insert(GetInsertPos(item1, startIdx, endIdx), item1);
+                    this.Insert(GetInsertPos(item, startIdx, endIdx), item);
                 }
             }
         }

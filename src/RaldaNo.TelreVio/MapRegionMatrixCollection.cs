@@ -66,7 +66,7 @@ namespace RaldaNo.TelreVio
         /// <summary>Количество объектов [IMapObject]</summary>
         public int Count { get { return Items.Count; } }
         /// <inheritdoc />
-        public object SyncRoot { get { return Items as IList != null ? ((IList)Items).SyncRoot : m_SyncRoot; } }
+        public object SyncRoot { get { return (Items as IList)?.SyncRoot ?? m_SyncRoot; } }
 
         /// <summary>Изменяемый ли размер текущей коллекции</summary>
         public bool IsReadOnly { get { return Items.IsReadOnly; } }
@@ -171,15 +171,11 @@ namespace RaldaNo.TelreVio
             {
                 var topLeft = RegionAreaLocation.LeftTop;
                 var bottomRight = RegionAreaLocation.RightBottom;
-                var tl = new MapAreaView(topLeft, bottomRight, MapAreaView.CornerEnum.TopLeft) { IsSelectable = true };
-                var tr = new MapAreaView(topLeft, bottomRight, MapAreaView.CornerEnum.TopRight) { IsSelectable = true };
-                var br = new MapAreaView(topLeft, bottomRight, MapAreaView.CornerEnum.BottomRight) { IsSelectable = true };
-                var bl = new MapAreaView(topLeft, bottomRight, MapAreaView.CornerEnum.BottomLeft) { IsSelectable = true };
 
-                Items.Add(tl);
-                Items.Add(tr);
-                Items.Add(br);
-                Items.Add(bl);
+                Items.Add(new MapAreaView(topLeft, bottomRight, MapAreaView.CornerEnum.TopLeft) { IsSelectable = true });
+                Items.Add(new MapAreaView(topLeft, bottomRight, MapAreaView.CornerEnum.TopRight) { IsSelectable = true });
+                Items.Add(new MapAreaView(topLeft, bottomRight, MapAreaView.CornerEnum.BottomRight) { IsSelectable = true });
+                Items.Add(new MapAreaView(topLeft, bottomRight, MapAreaView.CornerEnum.BottomLeft) { IsSelectable = true });
                 Items.Add(new MapAreaView(topLeft, bottomRight, MapAreaView.CornerEnum.TopLeft) { IsSelectable = true });
             }
         }

@@ -54,7 +54,7 @@ namespace RaldaNo.TelreVio
         {
             get
             {
-                return m_Items.Sum(coll => ((ICollection)coll).Count);
+                return m_Items.Sum(coll => coll.Count);
             }
         }
 
@@ -62,8 +62,8 @@ namespace RaldaNo.TelreVio
         {
             get
             {
-                return m_Items.Where(coll => coll.DrawLinks && ((ICollection)coll).Count > 1)
-                              .Sum(coll => ((ICollection)coll).Count - 1);
+                return m_Items.Where(coll => coll.DrawLinks && coll.Count > 1)
+                              .Sum(coll => coll.Count - 1);
             }
         }
 
@@ -182,7 +182,7 @@ namespace RaldaNo.TelreVio
         {
             get
             {
-                return this.Sum(coll => ((ICollection)coll).Count);
+                return this.Sum(coll => coll.Count);
             }
         }
 
@@ -190,8 +190,8 @@ namespace RaldaNo.TelreVio
         {
             get
             {
-                return this.Where(coll => coll.DrawLinks && ((ICollection)coll).Count > 1)
-                               .Sum(coll => ((ICollection)coll).Count - 1);
+                return this.Where(coll => coll.DrawLinks && coll.Count > 1)
+                               .Sum(coll => coll.Count - 1);
             }
         }
 

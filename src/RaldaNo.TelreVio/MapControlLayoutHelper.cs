@@ -52,7 +52,7 @@ namespace RaldaNo.TelreVio
 
 		static MapAddressEditControlLayout m_DefaultSearchAddressLayout;
 		static MapAddressEditControlLayout m_DefaultResolvedAddressLayout;
-		static int DefaultRowHight { get; set; }
+		static int DefaultRowHeight { get; set; }
 
 		public static MapAddressEditControlLayout DefaultSearchAddressLayout()
 		{
@@ -63,14 +63,14 @@ namespace RaldaNo.TelreVio
 				if (m_DefaultSearchAddressLayout != null)
 					return m_DefaultSearchAddressLayout;
 
-				DefaultRowHight = 26;
+				DefaultRowHeight = 26;
 				m_DefaultSearchAddressLayout = new MapAddressEditControlLayout
 				{
 					Rows = new Dictionary<int, MapElementSize>
 					{
-						{ 0, new MapElementSize(DefaultRowHight*2, false) },
-						{ 1, new MapElementSize(DefaultRowHight, false) },
-						{ 2, new MapElementSize(DefaultRowHight, false) }
+						{ 0, new MapElementSize(DefaultRowHeight*2, false) },
+						{ 1, new MapElementSize(DefaultRowHeight, false) },
+						{ 2, new MapElementSize(DefaultRowHeight, false) }
 					},
 					Items = new List<MapElement>
 					{
@@ -93,15 +93,15 @@ namespace RaldaNo.TelreVio
 				if (m_DefaultResolvedAddressLayout != null)
 					return m_DefaultResolvedAddressLayout;
 
-				DefaultRowHight = 26;
+				DefaultRowHeight = 26;
 				m_DefaultResolvedAddressLayout = new MapAddressEditControlLayout
 				{
 					ShowLocation = true,
 					Rows = new Dictionary<int, MapElementSize>
 					{
-						{ 0, new MapElementSize(DefaultRowHight, false) },
-						{ 1, new MapElementSize(DefaultRowHight, false) },
-						{ 2, new MapElementSize(DefaultRowHight, false) }
+						{ 0, new MapElementSize(DefaultRowHeight, false) },
+						{ 1, new MapElementSize(DefaultRowHeight, false) },
+						{ 2, new MapElementSize(DefaultRowHeight, false) }
 					},
 					Items = new List<MapElement>
 					{

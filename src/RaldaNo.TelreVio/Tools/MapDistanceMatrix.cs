@@ -260,21 +260,21 @@ namespace RaldaNo.TelreVio.Tools
                     this[row, col] -= value;
         }
 
-        double MatrixReduction(bool CheckOnly)
+        double MatrixReduction(bool checkOnly)
         {
             double p = 0;
 
             foreach (var row in Rows)
             {
                 p += m_Elements[row].MinRowValue = MinRowValue(row, -1);
-                if (!CheckOnly && m_Elements[row].MinRowValue > 0)
+                if (!checkOnly && m_Elements[row].MinRowValue > 0)
                     RowMinus(row, m_Elements[row].MinRowValue);
             }
 
             foreach (var col in Cols)
             {
-                p += m_Elements[col].MinColValue = MinColValue(col, -1, CheckOnly);
-                if (!CheckOnly && m_Elements[col].MinColValue > 0)
+                p += m_Elements[col].MinColValue = MinColValue(col, -1, checkOnly);
+                if (!checkOnly && m_Elements[col].MinColValue > 0)
                     ColMinus(col, m_Elements[col].MinColValue);
             }
 
